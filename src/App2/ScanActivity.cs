@@ -23,7 +23,7 @@ namespace App2
     {
         BarcodeChecker checker;
         EntriesDataAccess database;
-        bool unsent;
+        bool unsent = true;
         EditText textBox;
         ProgressBar progresBar;
         RelativeLayout layout;

@@ -157,6 +157,13 @@ public class AppTests : IDisposable
         Submit("2468");
         Assert.Equal(new[] { (1357, 1), (2468, 1) }, Stored());
         Assert.Contains("\"count\":1", new WebClient().DownloadString("http://scanner-api.example/hrnem-brnem-api/index.php/entries/1357"));
+        Device.NetworkOn = false;
+        Submit("4321");
+        Device.NetworkOn = true;
+        Launch();
+        Login("cluba", "<password-a>");
+        Submit("9876");
+        Assert.Equal(new[] { (1357, 1), (2468, 1), (4321, 1), (9876, 1) }, Stored());
     }
 
     [Fact]
