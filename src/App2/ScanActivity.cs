@@ -14,7 +14,6 @@ using Android.Net;
 using Newtonsoft.Json;
 using System.Net;
 using Android.Telephony;
-using static App2.ScanActivity;
 
 namespace App2
 {
@@ -129,8 +128,7 @@ namespace App2
         }
         void numberPressed(object sender, EventArgs e)
         {
-            Button button = sender as Button;
-            textBox.Text += (((Button)sender).Text);
+            textBox.Text += ((Button)sender).Text;
             ValidateInput();
         }
         void removePressed(object sender, EventArgs e)
