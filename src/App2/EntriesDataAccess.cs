@@ -69,7 +69,6 @@ namespace App2
                 database.DropTable<Entry>();
                 database.CreateTable<Entry>();
             }
-            Entries = null;
             Entries = new ObservableCollection<Entry>(database.Table<Entry>());
         }
     }

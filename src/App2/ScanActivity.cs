@@ -86,8 +86,7 @@ namespace App2
                 {
                     NetworkInfo activeConnection = connectivityManager.ActiveNetworkInfo;
                     bool isOnline = (activeConnection != null) &&activeConnection.IsConnected;
-                    EditText code= FindViewById<EditText> (Resource.Id.editTextInput);
-                    String textCode = code.Text;
+                    String textCode = textBox.Text;
                     if(!checker.CheckCode(textCode))
                     {
                         alert.SetMessage("Načtený kód není validní.");
@@ -206,7 +205,7 @@ namespace App2
             {
                 webClient.Headers[HttpRequestHeader.ContentType] = "application/json";
                 string code = "{\"value\":\"" + value + "\",\"user_id\":\"" + id + "\"}";
-                string answer = webClient.UploadString("http://scanner-api.example/hrnem-brnem-api/index.php/entries/", code);
+                webClient.UploadString("http://scanner-api.example/hrnem-brnem-api/index.php/entries/", code);
             }
         }
         CodeInfo getCount(String value)
@@ -215,8 +214,7 @@ namespace App2
             {
                 webClient.Headers[HttpRequestHeader.ContentType] = "application/json";
                 String answer = webClient.DownloadString("http://scanner-api.example/hrnem-brnem-api/index.php/entries/" + value);
-                CodeInfo info = JsonConvert.DeserializeObject<CodeInfo>(answer);
-                return info;
+                return JsonConvert.DeserializeObject<CodeInfo>(answer);
             }
         }
         void TrySendCodes()
